@@ -1,0 +1,77 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class BlockS : Block {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    Tweener rotateTweener;
+
+    /// <summary>
+    /// The randAngle argument is ignored and redrawn here, so a saved orientation is not restored.
+    /// </summary>
+    public override bool RandomBlock(int randAngle, int[] tileDots) {
+        Tile fTileL = transform.Find("TileL").gameObject.GetComponent<Tile>();
+        Tile fTileR = transform.Find("TileR").gameObject.GetComponent<Tile>();
+        randAngle = Random.Range(0, 2);
+        if (randAngle == 0) {
+            // The matrix mirrors the layout: 1x2 for horizontal, 2x1 for vertical.
+            matrix = new GameObject[1, 2];
+            matrix[0, 0] = fTileL.gameObject;
+            matrix[0, 1] = fTileR.gameObject;
+        } else {
+            matrix = new GameObject[2, 1];
+            matrix[0, 0] = fTileL.gameObject;
+            matrix[1, 0] = fTileR.gameObject;
+            rotationAngle = -90;
+            // The tiles are turned against the block's -90 so their content stays upright.
+            fTileL.transform.Rotate(0, 0, fTileL.transform.rotation.eulerAngles.z - rotationAngle);
+            fTileR.transform.Rotate(0, 0, fTileR.transform.rotation.eulerAngles.z - rotationAngle);
+            transform.Rotate(0, 0, rotationAngle);
+        }
+        if (tileDots != null) {
+            fTileL.UpdateTileUI(tileDots[0], false);
+            fTileR.UpdateTileUI(tileDots[1], false);
+        }
+        else {
+            // The right tile's dot always differs from the left one's.
+            int lastDot = fTileL.RandomTile(-1);
+            fTileR.RandomTile(lastDot);
+        }
+        return true;
+    }
+
+    public override void Rotate() {
+        // Taps are ignored while the previous turn is still animating, so the matrix and visuals
+        // stay in step.
+        if (rotateTweener != null && rotateTweener.IsPlaying()) return;
+        GlobalServices gb = GlobalServices.instance;
+        gb.PlaySound(gb.soundRotate);
+        rotationAngle += 90;
+        // Keeps rotationAngle within 0 to 270.
+        if (rotationAngle == 360) rotationAngle = 0;
+        int numRows = matrix.GetLength(0);
+        int numCols = matrix.GetLength(1);
+        GameObject[,] newMatrix = new GameObject[numCols, numRows];
+        for (int i = 0; i < newMatrix.GetLength(0); i++) {
+            for (int j = 0; j < newMatrix.GetLength(1); j++) {
+                // Turns the matrix 90 degrees counter-clockwise: a 1x2 [L,R] becomes 2x1 with R on
+                // top.
+                newMatrix[i, j] = matrix[j, numCols-1-i];
+                // Each tile counter-rotates so its dot stays upright while the block turns.
+                newMatrix[i, j].transform.Rotate(Vector3.forward, -90);
+            }
+        }
+        matrix = newMatrix;
+        rotateTweener = transform.DORotate(new Vector3(0.0f, 0.0f, 90.0f), 0.2f, RotateMode.LocalAxisAdd);
+    }
+
+}
