@@ -51,6 +51,7 @@ public class JobTests : Play
         Assert.Equal(2, Dot(0, 1));
         Assert.Equal(1, Filled());
         Assert.Contains("Text TextScore: 3", Show());
+        Assert.True(Game.board.canRandomTwo);
     }
 
     [Fact]

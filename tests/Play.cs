@@ -23,6 +23,7 @@ public abstract class Play : IDisposable
         Console.SetOut(output);
         Engine.Reset();
         Application.persistentDataPath = saves;
+        UnityEngine.Random.InitState(7);
         ResetGameState();
     }
 
