@@ -103,13 +103,11 @@ namespace UnityEngine
 
     public class AudioSource : Component
     {
-        public AudioClip clip;
         public bool isPlaying;
-        public AudioClip lastOneShot;
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip oneShot) { lastOneShot = oneShot; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class TooltipAttribute : Attribute

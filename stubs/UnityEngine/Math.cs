@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public override string ToString() { return string.Format("({0:0.00}, {1:0.00})", x, y); }
     }
 
     public struct Vector3
@@ -49,8 +48,6 @@ namespace UnityEngine
             double r = degrees * Math.PI / 180, c = Math.Cos(r), s = Math.Sin(r);
             return new Vector3((float)(v.x * c - v.y * s), (float)(v.x * s + v.y * c), v.z);
         }
-
-        public override string ToString() { return string.Format("({0:0.00}, {1:0.00}, {2:0.00})", x, y, z); }
     }
 
     // The game only turns about z, so a rotation is kept as its z angle.
