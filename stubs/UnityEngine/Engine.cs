@@ -70,7 +70,6 @@ namespace UnityEngine
         // lifecycle calls, no tag search or picking, and no scene load destroys it.
         public static void MakeAsset(GameObject go)
         {
-            go.inScene = false;
             objects.Remove(go);
             go.components.ForEach(c => behaviours.Remove(c as MonoBehaviour));
             go.transform.children.ForEach(child => MakeAsset(child.gameObject));
@@ -142,7 +141,7 @@ namespace UnityEngine
             }
         }
 
-        static bool Live(MonoBehaviour b) { return b && b.gameObject.inScene && b.gameObject.activeInHierarchy; }
+        static bool Live(MonoBehaviour b) { return b && b.gameObject.activeInHierarchy; }
 
         // Message methods are found by name whatever their access, on the component's own type
         // first and then on its base types.

@@ -108,7 +108,7 @@ namespace UnityEngine
     {
         public string tag = "Untagged";
         public bool activeSelf = true;
-        internal bool inScene = true, dontDestroy;
+        internal bool dontDestroy;
         internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; }
         public GameObject gameObject { get { return this; } }
@@ -156,7 +156,7 @@ namespace UnityEngine
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            return Engine.objects.FindAll(go => go.tag == tag && go.inScene && go.activeInHierarchy).ToArray();
+            return Engine.objects.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
 
         internal void DestroyTree()
