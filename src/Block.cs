@@ -104,7 +104,7 @@ public class Block : MonoBehaviour {
         Utilities.SetHexMatrixValue(matrix, N, hexPoints[1], tileA);
         // Tiles turn -180 to cancel the block's +180 so their faces stay upright.
         tileA.transform.Rotate(Vector3.forward, -180);
-        tileB.transform.Rotate(Vector3.forward, -180);
+        if (tileB != tileA) tileB.transform.Rotate(Vector3.forward, -180);
         
         seqRotate = DOTween.Sequence();
         seqRotate.SetRecyclable(true);

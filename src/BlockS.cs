@@ -16,12 +16,13 @@ public class BlockS : Block {
     Tweener rotateTweener;
 
     /// <summary>
-    /// The randAngle argument is ignored and redrawn here, so a saved orientation is not restored.
+    /// A new block draws its orientation; a saved one (tileDots given) keeps its stored randAngle.
     /// </summary>
     public override bool RandomBlock(int randAngle, int[] tileDots) {
         Tile fTileL = transform.Find("TileL").gameObject.GetComponent<Tile>();
         Tile fTileR = transform.Find("TileR").gameObject.GetComponent<Tile>();
-        randAngle = Random.Range(0, 2);
+        if (tileDots == null) randAngle = Random.Range(0, 2);
+        randomAngle = randAngle;
         if (randAngle == 0) {
             // The matrix mirrors the layout: 1x2 for horizontal, 2x1 for vertical.
             matrix = new GameObject[1, 2];

@@ -363,6 +363,8 @@ public class GameController : MonoBehaviour {
         // When the board reports no useful dot (0 or less), null is passed so the small piece gets
         // no preferred value.
         currentBlock.RandomBlock(-1, bestDot > 0 ? new int[] { bestDot } : null);
+
+        UpdateCurrentProgress();
     }
 
     public Text GetPointsText(int points)

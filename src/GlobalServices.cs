@@ -263,6 +263,8 @@ public class GlobalServices : MonoBehaviour
 
 	private void RequestInterstitial()
 	{
+		if (interstitial != null)
+			interstitial.Destroy ();
 		interstitial = new InterstitialAd(INTERSTITIAL_ID);
 		// Called when an ad request has successfully loaded.
 		interstitial.OnAdLoaded += HandleInterstitialLoaded;

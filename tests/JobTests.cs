@@ -76,6 +76,10 @@ public class JobTests : Play
         Drag(3.5f, -5);
         Assert.Equal(new[] { 2 }, Piece());
         Assert.Contains("Text TextNumHat: 0", Show());
+        Run("pause");
+        Restart();
+        Run("click CanvasHome.ButtonPlayHex", "wait 0.5");
+        Assert.Equal(new[] { 2 }, Piece());
 
         Drag(3.5f, -5);
         Assert.Contains("Canvas CanvasMagicHat", Show());
