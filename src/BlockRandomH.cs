@@ -31,7 +31,7 @@ public class BlockRandomH : MonoBehaviour {
             if (blockData.tileDots.Length > 1) {
                 b = GameController.instance.blockTwoPrefab;
             }
-            block = (Block)Instantiate(b);
+            block = Instantiate(b);
             block.RandomBlock(randAngle, blockData.tileDots);
         }
         else {
@@ -53,7 +53,7 @@ public class BlockRandomH : MonoBehaviour {
                     b = GameController.instance.blockOnePrefab;
                 }
             }
-            block = (Block)Instantiate(b);
+            block = Instantiate(b);
             block.RandomBlock(randAngle, null);
         }
         return block;

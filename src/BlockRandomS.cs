@@ -17,7 +17,6 @@ public class BlockRandomS : BlockRandomH {
     /// A two-tile block is allowed only when the board reports room for one.
     /// </summary>
     protected override bool CanRandomBlockTwo() {
-        bool b = true;
-        return Board.instance.canRandomTwo == b;
+        return Board.instance.canRandomTwo;
     }
 }

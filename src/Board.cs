@@ -480,8 +480,7 @@ public class Board : MonoBehaviour
 				joint.transform.position = tile.transform.position;
 				joint.GetComponent<SpriteRenderer> ().color = tileObj.GetCurrentColor();
 
-				Hex lastHex = new Hex ();
-				lastHex = fromHex;
+				Hex lastHex = fromHex;
 
 				seqMoveJoinPiece.AppendCallback (delegate {
 					ShowGameObject(joint);
@@ -582,7 +581,7 @@ public class Board : MonoBehaviour
 
 		int points = 0;
 		// The special tile scores its own dot plus one, plus the dot of every neighbour it clears.
-		points += tileRootObj.GetComponent <Tile> ().dot + 1;
+		points += tileRoot.dot + 1;
 		for (int i = 0; i < neighboursDeltaEffect.Length; i++) {
 			Hex neighbour = Hex.Add (h, neighboursDeltaEffect [i]);
 			GameObject tileNeighbor = GetGameObjectOfMatrix(matrixFill, neighbour);
@@ -692,7 +691,7 @@ public class Board : MonoBehaviour
 			if (gameObjects.Length < 2) {
 				continue;
 			}
-			GameObject tileOutBoard = (GameObject) Instantiate (gameObjects[0]);
+			GameObject tileOutBoard = Instantiate (gameObjects[0]);
 			// The probe copy is moved off-screen so it is never visible.
 			tileOutBoard.transform.position = new Vector3 (-10, -10);
 			foreach (GameObject tileObj in gameObjects) {
@@ -769,11 +768,10 @@ public class Board : MonoBehaviour
 	/// inside the radius-N hexagon and unoccupied.
 	/// </summary>
 	public bool CheckCanFill(Hex[] hexPoints) {
-		int n = N;
-		for(int q = -n;q <= n;q++)
+		for(int q = -N;q <= N;q++)
 		{
-			int r1 = Mathf.Max(-n, -q-n);
-			int r2 = Mathf.Min(N, -q+n);
+			int r1 = Mathf.Max(-N, -q-N);
+			int r2 = Mathf.Min(N, -q+N);
 
 			for(int r = r1;r <= r2;r++)
 			{
@@ -806,12 +804,11 @@ public class Board : MonoBehaviour
 	public virtual void Reset () {
 		canRandomTwo = true;
 
-		int n = N;
-		for(int q = -n;q <= n;q++)
+		for(int q = -N;q <= N;q++)
 		{
 			
-			int r1 = Mathf.Max(-n, -q-n);
-			int r2 = Mathf.Min(N, -q+n);
+			int r1 = Mathf.Max(-N, -q-N);
+			int r2 = Mathf.Min(N, -q+N);
 
 			for(int r = r1;r <= r2;r++)
 			{

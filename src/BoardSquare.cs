@@ -35,7 +35,7 @@ public class BoardSquare : Board
 			new Hex (-1, 1, 0), new Hex (-1, -1, 0), //Diagonals esquerra
 		};
 
-		tilePrefab = Resources.Load ("Prefabs/Game Objects/TileSquare", typeof(GameObject)) as GameObject;
+		tilePrefab = Resources.Load<GameObject> ("Prefabs/Game Objects/TileSquare");
 		spriteTileBgr = tilePrefab.GetComponent<SpriteRenderer>().sprite;
 	}
 
@@ -90,7 +90,7 @@ public class BoardSquare : Board
 			{
 				Vector3 tileLocalPosition = new Vector3 (start, startVertical);
 
-				GameObject tileBgr = Instantiate (tilePrefab) as GameObject;
+				GameObject tileBgr = Instantiate (tilePrefab);
 				SpriteRenderer spriteRendererTileBgr = tileBgr.GetComponent<SpriteRenderer> ();
 
 				tileBgr.name = "Tile Bgr " + i + " - " + j;
@@ -109,7 +109,7 @@ public class BoardSquare : Board
 					TileData tileData = mtx[i, j];
 					if (tileData != null) 
 					{
-						GameObject tileDot = Instantiate (tilePrefab) as GameObject;
+						GameObject tileDot = Instantiate (tilePrefab);
 						tileDot.GetComponent<Tile> ().UpdateTileUI (tileData.dot, false);
 
 						SetTileSelected (tileDot, i, j);

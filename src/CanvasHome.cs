@@ -49,8 +49,8 @@ public class CanvasHome : MonoBehaviour
     
     public void ButtonOptions()
     {
-        GameObject obj = (GameObject) Resources.Load("Prefabs/Canvas/CanvasOptions", typeof(GameObject));
-        Instantiate(obj);
+        GameObject canvasOptionsPrefab = Resources.Load<GameObject>("Prefabs/Canvas/CanvasOptions");
+        Instantiate(canvasOptionsPrefab);
         Firebase.Analytics.FirebaseAnalytics.LogEvent("home_click_options");
     }
     

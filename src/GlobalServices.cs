@@ -111,7 +111,7 @@ public class GlobalServices : MonoBehaviour
 		if (Input.GetKeyUp (KeyCode.Escape)) 
 		{
 			if (!CanvasQuit.didShow) {
-				GameObject canvas = Instantiate (canvasQuitPrefab) as GameObject;
+				Instantiate (canvasQuitPrefab);
 			}
 		}
 	}
@@ -202,12 +202,11 @@ public class GlobalServices : MonoBehaviour
 				{
 					audioSourceSound.PlayOneShot (soundMergeM);
 
-					GameData gameData = GameData.GetSharedGameData ();
 					// numHatsRewarded holds the amount from the last reward callback, or 2 if none
 					// has arrived yet.
 					gameData.numMagicHat += numHatsRewarded;
 
-					GameObject canvasReceivedHat = Instantiate (canvasReceivedHatPrefab) as GameObject;
+					GameObject canvasReceivedHat = Instantiate (canvasReceivedHatPrefab);
 					Text text = canvasReceivedHat.transform.Find ("MainPanel").Find ("Text").GetComponent<Text> ();
 					text.text = "You received " + numHatsRewarded + " magic hats!";
 				}

@@ -41,7 +41,7 @@ public class Tile : MonoBehaviour {
             int n = 7;
             sprites = new Sprite[n];
             for (int i = 0; i < n; i++) {
-                sprites[i] = Resources.Load<Sprite>("Sprites/Dots/" + (i + 1)) as Sprite;
+                sprites[i] = Resources.Load<Sprite>("Sprites/Dots/" + (i + 1));
             }
         }
     }
@@ -112,7 +112,7 @@ public class Tile : MonoBehaviour {
         if (dot == M) {
             Destroy(spDot.gameObject);
             spShape.sprite = spriteShapeM;
-            effectM = (GameObject)Instantiate(prefabEffectM);
+            effectM = Instantiate(prefabEffectM);
             effectM.transform.SetParent(this.transform);
             effectM.transform.localPosition = Vector3.zero;
             GameObject halo = effectM.transform.Find("halo").gameObject;
