@@ -22,16 +22,16 @@ public class BlockRandomH : MonoBehaviour {
     public virtual Block GetRandomBlock(BlockData blockData) {
 
         Block block = null;
-        Block b = null;
+        Block blockPrefab = null;
         randAngle = -1;
         if (blockData != null) {
             randAngle = blockData.randAngle;
-            b = GameController.instance.blockOnePrefab;
+            blockPrefab = GameController.instance.blockOnePrefab;
             // More than one saved dot means the two-tile prefab.
             if (blockData.tileDots.Length > 1) {
-                b = GameController.instance.blockTwoPrefab;
+                blockPrefab = GameController.instance.blockTwoPrefab;
             }
-            block = Instantiate(b);
+            block = Instantiate(blockPrefab);
             block.RandomBlock(randAngle, blockData.tileDots);
         }
         else {
@@ -41,19 +41,19 @@ public class BlockRandomH : MonoBehaviour {
             int r = Random.Range(0, randRate);
             if (r == 1) {
                 //create block one
-                b = GameController.instance.blockOnePrefab;
+                blockPrefab = GameController.instance.blockOnePrefab;
             }
             else {
                 //create block two
-                b = GameController.instance.blockTwoPrefab;
+                blockPrefab = GameController.instance.blockTwoPrefab;
                 randAngle = Block.GetRandomAngle();
                 // Falls back to a one-tile block when no valid angle is found (GetRandomAngle
                 // returned below 0).
                 if (!CanRandomBlockTwo()) {
-                    b = GameController.instance.blockOnePrefab;
+                    blockPrefab = GameController.instance.blockOnePrefab;
                 }
             }
-            block = Instantiate(b);
+            block = Instantiate(blockPrefab);
             block.RandomBlock(randAngle, null);
         }
         return block;

@@ -19,33 +19,33 @@ public class BlockS : Block {
     /// A new block draws its orientation; a saved one (tileDots given) keeps its stored randAngle.
     /// </summary>
     public override bool RandomBlock(int randAngle, int[] tileDots) {
-        Tile fTileL = transform.Find("TileL").gameObject.GetComponent<Tile>();
-        Tile fTileR = transform.Find("TileR").gameObject.GetComponent<Tile>();
+        Tile tileL = transform.Find("TileL").gameObject.GetComponent<Tile>();
+        Tile tileR = transform.Find("TileR").gameObject.GetComponent<Tile>();
         if (tileDots == null) randAngle = Random.Range(0, 2);
         randomAngle = randAngle;
         if (randAngle == 0) {
             // The matrix mirrors the layout: 1x2 for horizontal, 2x1 for vertical.
             matrix = new GameObject[1, 2];
-            matrix[0, 0] = fTileL.gameObject;
-            matrix[0, 1] = fTileR.gameObject;
+            matrix[0, 0] = tileL.gameObject;
+            matrix[0, 1] = tileR.gameObject;
         } else {
             matrix = new GameObject[2, 1];
-            matrix[0, 0] = fTileL.gameObject;
-            matrix[1, 0] = fTileR.gameObject;
+            matrix[0, 0] = tileL.gameObject;
+            matrix[1, 0] = tileR.gameObject;
             rotationAngle = -90;
             // The tiles are turned against the block's -90 so their content stays upright.
-            fTileL.transform.Rotate(0, 0, fTileL.transform.rotation.eulerAngles.z - rotationAngle);
-            fTileR.transform.Rotate(0, 0, fTileR.transform.rotation.eulerAngles.z - rotationAngle);
+            tileL.transform.Rotate(0, 0, tileL.transform.rotation.eulerAngles.z - rotationAngle);
+            tileR.transform.Rotate(0, 0, tileR.transform.rotation.eulerAngles.z - rotationAngle);
             transform.Rotate(0, 0, rotationAngle);
         }
         if (tileDots != null) {
-            fTileL.UpdateTileUI(tileDots[0], false);
-            fTileR.UpdateTileUI(tileDots[1], false);
+            tileL.UpdateTileUI(tileDots[0], false);
+            tileR.UpdateTileUI(tileDots[1], false);
         }
         else {
             // The right tile's dot always differs from the left one's.
-            int lastDot = fTileL.RandomTile(-1);
-            fTileR.RandomTile(lastDot);
+            int lastDot = tileL.RandomTile(-1);
+            tileR.RandomTile(lastDot);
         }
         return true;
     }
@@ -54,8 +54,8 @@ public class BlockS : Block {
         // Taps are ignored while the previous turn is still animating, so the matrix and visuals
         // stay in step.
         if (rotateTweener != null && rotateTweener.IsPlaying()) return;
-        GlobalServices gb = GlobalServices.instance;
-        gb.PlaySound(gb.soundRotate);
+        GlobalServices globalServices = GlobalServices.instance;
+        globalServices.PlaySound(globalServices.soundRotate);
         rotationAngle += 90;
         // Keeps rotationAngle within 0 to 270.
         if (rotationAngle == 360) rotationAngle = 0;

@@ -125,9 +125,9 @@ public class Board : MonoBehaviour
 					TileData tileData = Utilities.GetHexMatrixValue (mtx, N, h);
 
 					if (tileData != null) {
-						GameObject tilex = Instantiate (tilePrefab);  
-						tilex.GetComponent<Tile> ().UpdateTileUI (tileData.dot, false);
-						SetTileSelected (tilex, h);
+						GameObject tileFill = Instantiate (tilePrefab);  
+						tileFill.GetComponent<Tile> ().UpdateTileUI (tileData.dot, false);
+						SetTileSelected (tileFill, h);
 
 					}
 				}
@@ -284,7 +284,7 @@ public class Board : MonoBehaviour
 
 	/// <summary>
 	/// Walks currentListPoints one at a time. A point that merges does not advance currentI: the
-	/// chain continues from FinishJoinEfffectAtHex after the animation, re-checking the same hex so
+	/// chain continues from FinishJoinEffectAtHex after the animation, re-checking the same hex so
 	/// an upgraded tile can merge again. Once past the end, game over is checked and the next block
 	/// is started.
 	/// </summary>
@@ -537,7 +537,7 @@ public class Board : MonoBehaviour
 
 					seqMoveGem.AppendInterval (0.4f);
 					seqMoveGem.AppendCallback (delegate {
-						FinishJoinEfffectAtHex (neighbours [0]);
+						FinishJoinEffectAtHex (neighbours [0]);
 					});	
 
 					seqAll = seqMoveGem;
@@ -629,7 +629,7 @@ public class Board : MonoBehaviour
 		GameController.instance.IncreasePoints (points);
 	}
 
-	void FinishJoinEfffectAtHex(Hex h) {
+	void FinishJoinEffectAtHex(Hex h) {
 		CheckCurrentHex ();
 	}
 

@@ -60,7 +60,7 @@ public class GameController : MonoBehaviour {
     private int currentNumHatAdd = 0;
 
     private bool draggingMode;
-    private Vector3 touchInitialPos;
+    private Vector3 touchScreenPos;
     private Vector3 dragObjectOriginal;
     private Vector3 touchWorldPos;
     private Vector3 offset;
@@ -167,7 +167,7 @@ public class GameController : MonoBehaviour {
         foreach (Touch touch in Input.touches)
         {
             // Only the screen position is kept; the touch handlers read it from this field.
-            touchInitialPos = touch.position;
+            touchScreenPos = touch.position;
 
             switch (touch.phase)
             {
@@ -188,7 +188,7 @@ public class GameController : MonoBehaviour {
     private void TouchBegan()
     {
         RaycastHit hitInformation;
-        Ray ray = Camera.main.ScreenPointToRay(touchInitialPos);
+        Ray ray = Camera.main.ScreenPointToRay(touchScreenPos);
 
         if (Physics.Raycast(ray, out hitInformation))
         {
@@ -196,7 +196,7 @@ public class GameController : MonoBehaviour {
             gameObjectToDrag = objectHit;
 
             dragObjectOriginal = gameObjectToDrag.transform.position;
-            touchWorldPos = Camera.main.ScreenToWorldPoint(new Vector3(touchInitialPos.x, touchInitialPos.y));
+            touchWorldPos = Camera.main.ScreenToWorldPoint(new Vector3(touchScreenPos.x, touchScreenPos.y));
             offset = touchWorldPos - dragObjectOriginal;
         }
 
@@ -211,7 +211,7 @@ public class GameController : MonoBehaviour {
             return;
         }
 
-        touchWorldPos = Camera.main.ScreenToWorldPoint(new Vector3(touchInitialPos.x, touchInitialPos.y));
+        touchWorldPos = Camera.main.ScreenToWorldPoint(new Vector3(touchScreenPos.x, touchScreenPos.y));
         Vector3 currentPos = touchWorldPos - offset;
 
         // A move under 0.1 world units is not treated as a drag, so a small jitter on release
