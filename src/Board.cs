@@ -528,12 +528,14 @@ public class Board : MonoBehaviour
 						UpgradeTileAtHex (neighbours [0]);
 					});	
 
-					// The root's tile is checked after its upgrade, so a merge that makes M clears
-					// it and its neighbours.
-					seqMoveGem.AppendInterval (0.4f);					
-					seqMoveGem.AppendCallback (delegate {
-						RunMEffectAtHexIfAny (neighbours [0]);
-					});	
+					// Checked when the sequence is built, against what the root's tile will be after
+					// its upgrade, so a merge that makes M clears it and its neighbours.
+					if (tileRoot.CheckIsMAfterUpgrade ()) {
+						seqMoveGem.AppendInterval (0.4f);					
+						seqMoveGem.AppendCallback (delegate {
+							RunMEffectAtHexIfAny (neighbours [0]);
+						});	
+					}
 
 					seqMoveGem.AppendInterval (0.4f);
 					seqMoveGem.AppendCallback (delegate {

@@ -141,4 +141,11 @@ public class Tile : MonoBehaviour {
         return dot == M;
     }
 
+    /// <summary>
+    /// Whether the tile is M once Upgrade has run.
+    /// </summary>
+    public bool CheckIsMAfterUpgrade() {
+        return dot >= M - 1;
+    }
+
 }
