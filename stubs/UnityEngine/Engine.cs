@@ -275,12 +275,7 @@ namespace UnityEngine
             if (asset is GameObject go) Engine.MakeAsset(go);
         }
 
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            return assets.TryGetValue(path, out Object asset) && systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
-        }
+        public static T Load<T>(string path) where T : Object { return assets.TryGetValue(path, out Object asset) ? asset as T : null; }
     }
 
     // The sign-in and leaderboard service is not rebuilt: a local player always signs in, and the

@@ -55,8 +55,6 @@ namespace UnityEngine
             return (T)map[original];
         }
 
-        public static Object Instantiate(Object original) { return Instantiate<Object>(original); }
-
         static GameObject Clone(GameObject source, Dictionary<Object, Object> map)
         {
             var go = new GameObject(source.name) { tag = source.tag, activeSelf = source.activeSelf };
